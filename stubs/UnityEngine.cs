@@ -49,6 +49,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The components of that type on active objects, in hierarchy order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.Active().SelectMany(g => g.components.OfType<T>()).ToArray();
+
         public static void DontDestroyOnLoad(Object target)
         {
             var t = (target as GameObject ?? ((Component)target).gameObject).transform;
