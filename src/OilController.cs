@@ -34,9 +34,9 @@ public class OilController : MonoBehaviour
 
     void ShowPopUpFuel(bool value)
     {
-        oilPopUp.GetComponent<SinglePlayAudio>().enabled = true;
-        oilPopUp.GetComponent<Animator>().enabled = true;
-        oilPopUp.SetActive(true);
+        oilPopUp.GetComponent<SinglePlayAudio>().enabled = value;
+        oilPopUp.GetComponent<Animator>().enabled = value;
+        oilPopUp.SetActive(value);
         StartCoroutine(waitShowOil());
     }
 
