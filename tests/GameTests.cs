@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -14,7 +13,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class GameTests
 {
-    /// <summary>The README's lap up to the end of the course, and the signals check after it.</summary>
+    /// <summary>The README's lap, from the start to the end of the course.</summary>
     static readonly string[] Lap = { "ride 35 0 40", "wait 4", "ride 100 0 40", "wait 4", "ride 100 60 40", "ride 0 60 40", "ride 0 0 40" };
     static readonly string[] Signals = { "toggle Helmet", "toggle Mirrors", "toggle Lights" };
     static readonly string[] TestModeLap = Enumerable.Repeat("click TestMode", 5).ToArray();
@@ -24,6 +23,7 @@ public class GameTests
     readonly StringWriter log = new StringWriter();
 
     string SaveFile => Path.Combine(folder, SaveGame.saveFileName);
+    string SheetFile => Path.Combine(folder, GSFU_Demo_Utils.SheetFileName);
 
     /// <summary>A new run of the game on a save folder of its own, holding the saved data if any.</summary>
     void Start(string saved = null)
@@ -199,14 +199,14 @@ public class GameTests
         Road();
         Do(TestModeLap);
         Do(Signals);
-        Assert.Matches("^1001,4,", File.ReadAllText(Path.Combine(folder, GSFU_Demo_Utils.SheetFileName)));
+        Assert.Matches("^1001,4,", File.ReadAllText(SheetFile));
 
         Road();
         Object.FindObjectsOfType<GameManager>()[0].cardNumber = "";
         Do(TestModeLap);
         Do(Signals);
         Assert.Contains("ScoreText: 4", Show());
-        Assert.False(File.Exists(Path.Combine(folder, GSFU_Demo_Utils.SheetFileName)));
+        Assert.False(File.Exists(SheetFile));
     }
 
     [Fact]
