@@ -43,11 +43,11 @@ public class TrafficLightLogic : MonoBehaviour {
 
 	void OnPlayerEntered()
 	{
+		isPlayerOnStopZone = true;
 		if (!isGreenSignal)
 		{
             Fail();
 		}
-		isPlayerOnStopZone = true;
 	}
 
 	void OnPlayerExit()
@@ -82,8 +82,7 @@ public class TrafficLightLogic : MonoBehaviour {
 			}	
 		}
 
-		// Staying in the zone when the light turns non-green fails again every frame, until Fail
-		// clears the flag.
+		// Staying in the zone when the light turns non-green fails once, as Fail clears the flag.
 		if (isPlayerOnStopZone)
 		{
 			if (!isGreenSignal)

@@ -109,12 +109,12 @@ public class ZebraWithABoyLogic : MonoBehaviour
 
 	void OnPlayerEntered()
 	{
+		// This is set before the check, so a failure clears it.
+		isPlayerOnStopZone = true;
 		if (isBoyOnRoad)
 		{
 			Fail();	
 		}
-		// This is set after the check, so a failure clears it first and then it is set again.
-		isPlayerOnStopZone = true;
 	}
 
 	void OnPlayerExit()

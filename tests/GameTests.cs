@@ -245,6 +245,8 @@ public class GameTests
 
         Do("click Restart", "wait 4");
         Assert.True(boy.position.z < -10);
+        Do("wait 4");
+        Assert.False(Shown("FailMessagePopup"));
     }
 
     [Fact]
@@ -262,10 +264,14 @@ public class GameTests
         Do("wait 0.2");
         Assert.Contains("Traffic light: Red", Show());
 
+        var fails = 0;
+        var fail = PlayerLogic.onFailTrafficLightRule;
+        PlayerLogic.onFailTrafficLightRule = () => { fails++; fail(); };
         Do("click TestMode", "wait 4.5", "ride 100 30 40");
         Assert.False(Shown("FailMessagePopup"));
         Do("ride 100 10 40", "wait 3", "ride 100 30 40");
         Assert.Contains("Message: You rode through a red light!", Show());
+        Assert.Equal(1, fails);
     }
 
     [Fact]
