@@ -191,7 +191,7 @@ public class GameLogic : MonoBehaviour
         if (SaveGame.data != null)
         {
             // Times are stored by lap index; appending lands at currentLap only when every earlier
-            // lap is already saved. An existing entry is replaced only by a larger moveTime.
+            // lap is already saved. An existing entry is replaced only by a smaller moveTime.
             if (SaveGame.data.completedLaps.Count <= currentLap)
             {
                 Debug.Log("New Result Added");
@@ -200,7 +200,7 @@ public class GameLogic : MonoBehaviour
             else
             {
                 Debug.Log("Updating result");
-                if (SaveGame.data.completedLaps[currentLap] < moveTime)
+                if (SaveGame.data.completedLaps[currentLap] > moveTime)
                 {
                     Debug.Log("Result Updated");
                     SaveGame.data.completedLaps[currentLap] = moveTime;

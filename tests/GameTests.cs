@@ -191,6 +191,16 @@ public class GameTests
         Assert.Equal(1, GameLogic.currentLap);
         Assert.True(Shown("LapBorders1(Clone)") && Shown("SignalsPanel1(Clone)"));
         Assert.False(Shown("LapBorders0(Clone)"));
+
+        // A saved lap time gives way only to a faster one.
+        foreach (var (saved, kept) in new[] { (90, "3[0-9.]+"), (20, "20") })
+        {
+            Start(Laps(1, saved));
+            Do("click Play", "click Test", "click BeginnerLap0");
+            Do(Signals);
+            Do(Lap);
+            Assert.Matches("^\\{\"completedLaps\":\\[" + kept + "\\]", File.ReadAllText(SaveFile));
+        }
     }
 
     [Fact]
