@@ -17,6 +17,8 @@ public class AwardsMenu : MonoBehaviour
 	public Text TimeText;
 	public Text PointsText;
 
+	private GameObject awards;
+
 	// Use this for initialization
 	void Start ()
 	{
@@ -71,7 +73,11 @@ public class AwardsMenu : MonoBehaviour
 		{
 			rank = 2;
 		}
-		GameObject awards;
+		// The award object of the last enable gives way to the new one.
+		if (awards != null)
+		{
+			Destroy(awards);
+		}
 		if (rank >= 0)
 		{
 			awards = Instantiate(Awards[rank]);
@@ -81,7 +87,6 @@ public class AwardsMenu : MonoBehaviour
 			awards = Instantiate(NoRank);
 		}
 
-		// A new award object is parented on every enable without removing earlier ones.
 		awards.transform.SetParent(Rank.transform, false);
 	}
 }

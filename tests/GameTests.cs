@@ -113,6 +113,8 @@ public class GameTests
         Assert.Contains("PointsText: 80", Show());
         Assert.Contains("TimeText: 08:08", Show());
         Assert.Equal("BronzeAward(Clone)", GameObject.Find("Rank").transform.GetChild(0).name);
+        Do("click Home", "click Status");
+        Assert.Equal(1, GameObject.Find("Rank").transform.childCount);
 
         Start(Laps(6));
         Do("click Status");
