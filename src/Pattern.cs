@@ -45,7 +45,7 @@ public class Pattern : MonoBehaviour
             var borderCollider = borderObj.AddComponent<BoxCollider>();
             borderCollider.isTrigger = true;
             // Half a unit wide and as long as the edge.
-            borderCollider.size = new Vector3(0.5f, 1, Vector3.Distance(startPoint.position, endPoint.position));
+            borderCollider.size = new Vector3(0.5f, 1, Vector3.Distance(startPoint.localPosition, endPoint.localPosition));
 
             var borderComponent = borderObj.AddComponent<Border>();
 
