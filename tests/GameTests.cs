@@ -45,11 +45,11 @@ public class GameTests
     static string Laps(int count, float time = 60) =>
         "{\"completedLaps\":[" + string.Join(",", Enumerable.Repeat(time, count)) + "],\"soundVolume\":1}";
 
-    /// <summary>From the main menu to Scene1Road by the Beginners button, signals ticked.</summary>
-    void Road(string saved = null)
+    /// <summary>From the main menu to Scene1Road by the Test menu's button, signals ticked.</summary>
+    void Road(string saved = null, string button = "Beginners")
     {
         Start(saved);
-        Do("click Play", "click Test", "click Beginners");
+        Do("click Play", "click Test", "click " + button);
         Do(Signals);
     }
 
@@ -197,9 +197,7 @@ public class GameTests
         // A saved lap time gives way only to a faster one.
         foreach (var (saved, kept) in new[] { (90, "3[0-9.]+"), (20, "20") })
         {
-            Start(Laps(1, saved));
-            Do("click Play", "click Test", "click BeginnerLap0");
-            Do(Signals);
+            Road(Laps(1, saved), "BeginnerLap0");
             Do(Lap);
             Assert.Matches("^\\{\"completedLaps\":\\[" + kept + "\\]", File.ReadAllText(SaveFile));
         }
