@@ -113,38 +113,38 @@ public class TestMenu : MonoBehaviour
 			// With n completed laps, beginner buttons 1 to n unlock, intermediate unlocks from 7
 			// laps on and advanced from 14; for example, 8 laps unlocks intermediate buttons 0 and
 			// 1.
-			int intermediateIndex = i + 1;
-			int advancedIndex = i - 7 + 1;
-			int goldIndex = i - 14 + 1;
+			int beginnerIndex = i + 1;
+			int intermediateIndex = i - 7 + 1;
+			int advancedIndex = i - 14 + 1;
+
+			if (beginnerIndex >= 0)
+			{
+				if (beginnerIndex < BeginnerLaps.Count)
+				{
+					BeginnerLaps[beginnerIndex].interactable = true;
+					// Child 0 is taken to be the lock overlay, which gets hidden.
+					BeginnerLaps[beginnerIndex].transform.GetChild(0).gameObject.SetActive(false);
+				}
+			}
 
 			if (intermediateIndex >= 0)
 			{
-				if (intermediateIndex < BeginnerLaps.Count)
+				Intermediate.interactable = true;
+				if (intermediateIndex < IntermediateLaps.Count)
 				{
-					BeginnerLaps[intermediateIndex].interactable = true;
-					// Child 0 is taken to be the lock overlay, which gets hidden.
-					BeginnerLaps[intermediateIndex].transform.GetChild(0).gameObject.SetActive(false);
+					IntermediateLaps[intermediateIndex].interactable = true;
+					IntermediateLaps[intermediateIndex].transform.GetChild(0).gameObject.SetActive(false);
+
 				}
 			}
 
 			if (advancedIndex >= 0)
 			{
-				Intermediate.interactable = true;
-				if (advancedIndex < IntermediateLaps.Count)
-				{
-					IntermediateLaps[advancedIndex].interactable = true;
-					IntermediateLaps[advancedIndex].transform.GetChild(0).gameObject.SetActive(false);
-
-				}
-			}
-
-			if (goldIndex >= 0)
-			{
 				Advanced.interactable = true;
-				if (goldIndex < AdvancedLaps.Count)
+				if (advancedIndex < AdvancedLaps.Count)
 				{
-					AdvancedLaps[goldIndex].interactable = true;
-					AdvancedLaps[goldIndex].transform.GetChild(0).gameObject.SetActive(false);
+					AdvancedLaps[advancedIndex].interactable = true;
+					AdvancedLaps[advancedIndex].transform.GetChild(0).gameObject.SetActive(false);
 
 				}
 			}
