@@ -25,12 +25,12 @@ public class LapProgress : MonoBehaviour
 	/// </summary>
 	public void SetLapProgress(int lapsCompleted, int _gameScore)
 	{
-		int color = 0;
+		int index = 0;
 		foreach (GameObject progress in lapIndicators)
 		{
 			gameScore.text = _gameScore.ToString();	
-			progress.SetActive(color < lapsCompleted);
-			color++;
+			progress.SetActive(index < lapsCompleted);
+			index++;
 		}
 	}
 }
