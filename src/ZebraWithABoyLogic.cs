@@ -31,14 +31,14 @@ public class ZebraWithABoyLogic : MonoBehaviour
 	{
         Vector3 fwd = boy.transform.TransformDirection(Vector3.forward);
         Transform nextWayPoint = currentWaypoint;
-        double maxAngle = -10;
+        double maxDot = -10;
         foreach (Transform t in waypoints)
         {
             Vector3 direction = Vector3.Normalize(t.transform.position - boy.transform.position);
-            float angle = Vector3.Dot(direction, fwd);
-            if (angle > maxAngle && t != currentWaypoint)
+            float dot = Vector3.Dot(direction, fwd);
+            if (dot > maxDot && t != currentWaypoint)
             {
-                maxAngle = angle;
+                maxDot = dot;
                 nextWayPoint = t;
             }
         }
