@@ -89,9 +89,7 @@ public class GameLogic : MonoBehaviour
         checkPoints.AddRange(GetComponentsInChildren<CheckPoint>());
         foreach (var point in checkPoints)
         {
-            // Each closure keeps its own checkpoint.
-            var reachedPoint = point;
-            point.OnReaching = () => { OnPointReached(reachedPoint); };
+            point.OnReaching = () => { OnPointReached(point); };
         }
     }
 
@@ -173,7 +171,7 @@ public class GameLogic : MonoBehaviour
         // count for nothing. Example: index 3 of 12 points gives raceProgress 0.25.
         if (previous_point.isReached)
         {
-            raceProgress = (float)currentPointIndex / (float)checkPoints.Count;
+            raceProgress = (float)currentPointIndex / checkPoints.Count;
 
             // Reaching point 0 leaves the score alone; the lap's gain is added when the next lap
             // starts.
