@@ -4,10 +4,6 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Canvas))]
 public abstract class Popup : MonoBehaviour
 {
-	protected Popup()
-	{
-	}
-
 	/// <summary>
 	/// Pausing here means any popup that opens freezes game time and audio until it is disabled
 	/// again.

@@ -9,8 +9,6 @@ public class RearLookAt : MonoBehaviour
         // Uses local positions, so target must share this object's parent; position offsets the
         // aim.
         var offset = transform.localPosition - target.localPosition;
-        var lookDir = Quaternion.LookRotation(offset + position);
-
-        transform.localRotation = lookDir;
+        transform.localRotation = Quaternion.LookRotation(offset + position);
     }
 }

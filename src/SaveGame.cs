@@ -27,8 +27,6 @@ public class SaveGame : MonoBehaviour
         }
         DontDestroyOnLoad(gameObject);
         LoadData();
-        return;
-
     }
 
 
