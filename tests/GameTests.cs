@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs, played through the host's scenes with the player's commands.
+/// Each part of the game, played through the host's scenes with the player's commands.
 /// </summary>
 public class GameTests
 {
