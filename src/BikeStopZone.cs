@@ -37,12 +37,12 @@ public class BikeStopZone : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Boy") && BoyEntered != null)
+        if (other.CompareTag(GameLogic.TAG_BOY) && BoyEntered != null)
         {
             BoyEntered();
         }
 
-        if (other.CompareTag("Player") && PlayerEntered != null)
+        if (other.CompareTag(GameLogic.TAG_PLAYER) && PlayerEntered != null)
         {
             PlayerEntered();
         }
@@ -53,12 +53,12 @@ public class BikeStopZone : MonoBehaviour
     /// </summary>
     void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag("Boy") && BoyExit != null)
+        if (other.CompareTag(GameLogic.TAG_BOY) && BoyExit != null)
         {
             BoyExit();
         }
 
-        if (other.CompareTag("Player") && PlayerExit != null)
+        if (other.CompareTag(GameLogic.TAG_PLAYER) && PlayerExit != null)
         {
             PlayerExit();
         }

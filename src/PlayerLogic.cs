@@ -89,7 +89,7 @@ public class PlayerLogic : MonoBehaviour
         // collider lies above it.
         RaycastHit[] hits =  Physics.RaycastAll(ray);
         foreach(RaycastHit hit in hits) {
-            if(hit.collider.tag == "Street")
+            if(hit.collider.tag == GameLogic.TAG_STREET)
             {
                 return true;
             }
